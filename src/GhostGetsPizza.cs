@@ -1,6 +1,5 @@
 using ScrambleKit;
 using UnityEngine;
-using UnityEngine.SearchService;
 
 /// <summary>
 /// Monitors a Cargo component and will potentially steal the contents from the player.
