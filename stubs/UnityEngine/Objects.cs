@@ -16,12 +16,12 @@ namespace UnityEngine
         internal bool destroyed;
 
         /// <summary>
-        /// Removes the object's game object, with its children, t seconds from now (at the end of
-        /// this frame for 0).
+        /// Removes the game object, with its children, t seconds from now (at the end of this frame
+        /// for 0).
         /// </summary>
         public static void Destroy(Object obj, float t = 0f)
         {
-            Engine.destroys.Add((obj as GameObject ?? ((Component)obj).gameObject, Time.time + t));
+            Engine.destroys.Add(((GameObject)obj, Time.time + t));
         }
 
         /// <summary>

@@ -82,14 +82,12 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A colour carries nothing here: there is no renderer.
+    /// </summary>
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-        public float a;
-
-        public static Color black => new Color { a = 1f };
+        public static Color black => default;
     }
 
     public static class Mathf
