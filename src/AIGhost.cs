@@ -236,6 +236,7 @@ public class AIGhost : MonoBehaviour
                     {
                         // failsafe recover
                         EnterState(State.Stalking);
+                        break;
                     }
 
                     if (Vector2.Distance(transform.position, moveToPos) < 0.1f)

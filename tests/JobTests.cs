@@ -204,6 +204,19 @@ public class JobTests
         };
         Assert.False(Seen(8.5f, stalking));
         Assert.True(Seen(1f, stalking));
+        float x = At("Player").x + 3f, y = At("Player").y;
+        Place(Ghost, x, y);
+        Run($"wait {1f / 60f}");
+        float lungeFrom = Time.time;
+        Assert.True(Seen(3f, () =>
+        {
+            Place(Ghost, x, y);
+            return Time.time + 1f / 60f > lungeFrom + 2.5f;
+        }));
+        Assert.Equal(AIGhost.State.Lunge, State(Ghost));
+        Place(Ghost, x - 4.875f, y);
+        Run($"wait {1f / 60f}");
+        Assert.Equal(AIGhost.State.Stalking, State(Ghost));
     }
 
     [Fact]
