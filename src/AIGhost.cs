@@ -2,7 +2,6 @@ using DG.Tweening;
 using ScrambleKit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using static AIGhost;
 
 /// <summary>
 /// State machine: Asleep, then Stalking, Telegraphing, Lunge, Recovering and back to Stalking, with
@@ -245,7 +244,7 @@ public class AIGhost : MonoBehaviour
                         break;
                     }
 
-                    move.moveDir = ((Vector2)moveToPos - (Vector2)transform.position).normalized;
+                    move.moveDir = (moveToPos - (Vector2)transform.position).normalized;
                 }
                 break;
 
@@ -264,7 +263,7 @@ public class AIGhost : MonoBehaviour
                         break;
                     }
 
-                    move.moveDir = ((Vector2)moveToPos - (Vector2)transform.position).normalized;
+                    move.moveDir = (moveToPos - (Vector2)transform.position).normalized;
                 }
                 break;
 
@@ -278,7 +277,7 @@ public class AIGhost : MonoBehaviour
                         EnterState(State.Stalking);
                         break;
                     }
-                    move.moveDir = ((Vector2)recoverPos - (Vector2)transform.position).normalized;
+                    move.moveDir = (recoverPos - (Vector2)transform.position).normalized;
                 }
                 break;
 
@@ -296,20 +295,18 @@ public class AIGhost : MonoBehaviour
                         {
                             Destroy(this.gameObject);
                         }
-                        var dir2 = ((Vector2)(transform.position - Player.playerTransform.position).normalized);
-                        move.moveDir = dir2;
+                        move.moveDir = ((Vector2)(transform.position - Player.playerTransform.position).normalized);
                         break;
                     }
 
                     // Positive inside 0.8 × lungeDistance (2.6 units by default), pushing outward;
                     // negative outside it, pulling inward. Added to the tangent, this holds an
                     // orbit at about that radius.
-                    float csgOfssetDist =0.8f*lungeDistance - Vector2.Distance(transform.position, Player.playerTransform.position);
+                    float orbitOffsetDist =0.8f*lungeDistance - Vector2.Distance(transform.position, Player.playerTransform.position);
 
                     Vector2 dirRadial = ((Vector2)(transform.position - Player.playerTransform.position).normalized);
                     Vector2 dirTangent = new Vector2(-dirRadial.y, dirRadial.x);
-                    Vector2 dirBoth = (dirRadial*csgOfssetDist + dirTangent).normalized;
-                    move.moveDir = dirBoth;
+                    move.moveDir = (dirRadial*orbitOffsetDist + dirTangent).normalized;
                 }
                 break;
         }
