@@ -33,21 +33,20 @@ public class MouseMovement : MonoBehaviour
 
     void WalkWiggle()
     {
-        // Despite its name this is a sine. A step sound fires on each sign change, twice per
-        // wiggle cycle.
-        float wiggleCos = Mathf.Sin(Time.time * wiggleHz * 2 * 3.1415926f);
-        bodyToWiggle.localScale = new Vector3(1f + wiggleCos * wiggleScale, 1f - wiggleCos * wiggleScale, 1f);
+        // A step sound fires on each sign change of the squash, twice per wiggle cycle.
+        float wiggleSquash = Mathf.Sin(Time.time * wiggleHz * 2 * Mathf.PI);
+        bodyToWiggle.localScale = new Vector3(1f + wiggleSquash * wiggleScale, 1f - wiggleSquash * wiggleScale, 1f);
         
         // The tilt runs at twice the squash frequency.
-        float wiggleSin = Mathf.Sin(2 * Time.time * wiggleHz * 2 * 3.1415926f);
-        bodyToWiggle.localEulerAngles = new Vector3(0f, 0f, wiggleSin * 2f);
+        float wiggleTilt = Mathf.Sin(2 * Time.time * wiggleHz * 2 * Mathf.PI);
+        bodyToWiggle.localEulerAngles = new Vector3(0f, 0f, wiggleTilt * 2f);
 
-        if (wiggleCos > 0 && !wigglingUp)
+        if (wiggleSquash > 0 && !wigglingUp)
         {
             wigglingUp = true;
             stepFX.Trigger(transform);
         }
-        else if (wiggleCos < 0 && wigglingUp)
+        else if (wiggleSquash < 0 && wigglingUp)
         {
             wigglingUp = false;
             stepFX.Trigger(transform);
