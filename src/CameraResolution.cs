@@ -58,13 +58,12 @@ public class CameraResolution : MonoBehaviour
     void OnPreCull()
     {
         if (Application.isEditor) return;
-        Rect wp = Camera.main.rect;
-        Rect nr = new Rect(0, 0, 1, 1);
+        Rect viewportRect = Camera.main.rect;
 
-        Camera.main.rect = nr;
+        Camera.main.rect = new Rect(0, 0, 1, 1);
         GL.Clear(true, true, Color.black);
 
-        Camera.main.rect = wp;
+        Camera.main.rect = viewportRect;
     }
 
     void Start()
